@@ -2,6 +2,7 @@ namespace HDFSViewer.View
 {
     using System.Windows;
     using System.Windows.Controls;
+    using HDFSViewer.Model;
     using HDFSViewer.ViewModel;
 
     /// <summary>
@@ -28,6 +29,16 @@ namespace HDFSViewer.View
         private void MainTree_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
             (this.DataContext as MainWindowVM).RaiseDirectoryFunctionCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// Triggered when the selected tree node changes; TreeView.SelectedItem can't be bound.
+        /// </summary>
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The event argument.</param>
+        private void MainTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            (this.DataContext as MainWindowVM).SelectedHDFSNodeModel = e.NewValue as HDFSNodeModel;
         }
     }
 }

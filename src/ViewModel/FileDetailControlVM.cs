@@ -3,7 +3,6 @@ using HDFSViewer.Enum;
 using HDFSViewer.Model;
 using HDFSViewer.Utility;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Mvvm;
 using System;
 using System.IO;
 using System.Linq;

@@ -3,8 +3,6 @@ using HDFSViewer.Enum;
 using HDFSViewer.Model;
 using HDFSViewer.Utility;
 using HDFSViewer.View;
-using Microsoft.Hadoop.WebClient.AzureBlobClient;
-using Microsoft.Hadoop.WebClient.WebHCatClient;
 using Microsoft.Hadoop.WebHDFS;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Win32;
