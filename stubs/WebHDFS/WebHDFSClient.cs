@@ -1,6 +1,7 @@
 // Stand-in for the Hadoop web client's WebHDFSClient (Microsoft.Hadoop.WebHDFS), which no registry
 // here serves. It speaks the WebHDFS REST API at baseUri + "/webhdfs/v1" + path; a reply that is not
-// a success faults the task with the server's RemoteException message.
+// a success faults the task with the server's RemoteException message. Built on a BlobStorageAdapter,
+// it hands every call to the adapter instead.
 using System;
 using System.IO;
 using System.Net;
@@ -17,6 +18,7 @@ namespace Microsoft.Hadoop.WebHDFS
         private readonly HttpClient _client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         private readonly string _baseUri;
         private readonly string _userName;
+        private readonly BlobStorageAdapter _adapter;
 
         public WebHDFSClient(Uri baseUri, string userName)
         {
@@ -27,10 +29,13 @@ namespace Microsoft.Hadoop.WebHDFS
         public WebHDFSClient(string userName, BlobStorageAdapter adapter)
         {
             _userName = userName;
+            _adapter = adapter;
         }
 
         public async Task<DirectoryListing> GetDirectoryStatus(string path)
         {
+            if (_adapter != null)
+                return await _adapter.GetDirectoryStatus(path);
             JObject reply = await SendForJson(HttpMethod.Get, path, "LISTSTATUS");
             DirectoryListing listing = new DirectoryListing();
             foreach (JToken status in reply["FileStatuses"]["FileStatus"])
@@ -46,11 +51,15 @@ namespace Microsoft.Hadoop.WebHDFS
 
         public async Task<bool> CreateDirectory(string path)
         {
+            if (_adapter != null)
+                return await _adapter.CreateDirectory(path);
             return (bool)(await SendForJson(HttpMethod.Put, path, "MKDIRS"))["boolean"];
         }
 
         public async Task<bool> DeleteDirectory(string path, bool recursive)
         {
+            if (_adapter != null)
+                return await _adapter.DeleteDirectory(path, recursive);
             return (bool)(await SendForJson(HttpMethod.Delete, path, "DELETE&recursive=" + (recursive ? "true" : "false")))["boolean"];
         }
 
@@ -64,23 +73,31 @@ namespace Microsoft.Hadoop.WebHDFS
 
         public async Task<string> CreateFile(Stream content, string remotePath)
         {
+            if (_adapter != null)
+                return await _adapter.CreateFile(content, remotePath);
             HttpResponseMessage reply = await Send(HttpMethod.Put, remotePath, "CREATE&overwrite=true", content);
             return reply.Headers.Location != null ? reply.Headers.Location.ToString() : remotePath;
         }
 
         public Task<HttpResponseMessage> OpenFile(string path, int offset, int length)
         {
+            if (_adapter != null)
+                return _adapter.OpenFile(path, offset, length);
             return Send(HttpMethod.Get, path, "OPEN&offset=" + offset + "&length=" + length, null);
         }
 
         public async Task<string> AppendFile(Stream content, string path)
         {
+            if (_adapter != null)
+                return await _adapter.AppendFile(content, path);
             HttpResponseMessage reply = await Send(HttpMethod.Post, path, "APPEND", content);
             return reply.Headers.Location != null ? reply.Headers.Location.ToString() : path;
         }
 
         public async Task<DirectoryEntry> GetFileStatus(string path)
         {
+            if (_adapter != null)
+                return await _adapter.GetFileStatus(path);
             return ToEntry((await SendForJson(HttpMethod.Get, path, "GETFILESTATUS"))["FileStatus"]);
         }
 
