@@ -42,6 +42,21 @@ namespace HDFSViewer.Tests
             Assert.True(vm.OK.CanExecute(null));
         }
 
+        [Fact]
+        public void AddFileNeedsAName()
+        {
+            // DoAddFile opens the dialog with no name.
+            AddFileWindowVM vm = new AddFileWindowVM("/data", null, false);
+            Assert.False(vm.Save.CanExecute(null));
+
+            bool raised = false;
+            vm.Save.CanExecuteChanged += (s, e) => raised = true;
+            vm.Name = "a.txt";
+
+            Assert.True(raised);
+            Assert.True(vm.Save.CanExecute(null));
+        }
+
         [Theory]
         [InlineData("0", "1000", true)]
         [InlineData("0", "0", false)]

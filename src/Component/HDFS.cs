@@ -151,9 +151,10 @@ namespace HDFSViewer.Component
             if (_hdfs != null)
             {
                 // Example: total 250 and length 100. Offsets 0 and 1 are full chunks. Offset 2
-                // gives 300 > 250, so it is last and reads 250 - 200 = 50 bytes. When total is an
-                // exact multiple of length, the last request is for 0 bytes.
-                bool islast = (offset + 1) * length > total;
+                // gives 300 >= 250, so it is last and reads 250 - 200 = 50 bytes. When total is an
+                // exact multiple of length, the chunk that reaches total is the last one; an empty
+                // file makes one request of 0 bytes.
+                bool islast = (offset + 1) * length >= total;
                 int len = islast ? total - offset * length : length;
                 _hdfs.OpenFile(remotePath, offset * length, len).ContinueWith(
                     (m) =>

@@ -6,8 +6,8 @@ using System.Windows;
 namespace HDFSViewer.ViewModel
 {
     /// <summary>
-    /// State for the new-file dialog. These are plain properties, so changes made in code do not
-    /// update the view.
+    /// State for the new-file dialog. Apart from Name, these are plain properties, so changes made in
+    /// code do not update the view.
     /// </summary>
     public class AddFileWindowVM : NotifyObject
     {
@@ -20,7 +20,21 @@ namespace HDFSViewer.ViewModel
 
         public String Content { get; set; }
 
-        public String Name { get; set; }
+        private String _name = null;
+        public String Name
+        {
+            get
+            {
+                return this._name;
+            }
+            set
+            {
+                this._name = value;
+                // Save's CanExecute depends on Name, so it is re-queried on every change.
+                this.Save.RaiseCanExecuteChanged();
+                RaisePropertyChanged("Name");
+            }
+        }
 
         public bool NameIsReadonly { get; set; }
 
@@ -28,6 +42,8 @@ namespace HDFSViewer.ViewModel
 
         public AddFileWindowVM(string path, string name, bool nameIsReadonly)
         {
+            // The Name setter uses Save, so Save is created first.
+            this.Save = new DelegateCommand(DoSave, DoCanSave);
             // "UTF8" is one of the names EncodingUtility.ConvertEncoding maps.
             this.SelectedEncoding = "UTF8";
             this.DirectoryPath = path;
