@@ -372,6 +372,8 @@ namespace HDFSViewer.ViewModel
 				}
 				if(stream != null)
 				{
+					// Rewinds the stream so the file holds the content from its first byte.
+					stream.Position = 0;
 					// The callback is assigned inline through the ?? operator; action is always
 					// null at this point, so the delegate is created here every time.
 					if (HDFS.GetInstance().AddHDFSFile(hdfsPath,stream, action ?? (action = delegate(Task<string> t)
