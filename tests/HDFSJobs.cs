@@ -5,8 +5,10 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using HDFSViewer.Component;
+using HDFSViewer.Model;
 using Microsoft.Hadoop.WebHDFS;
 using Xunit;
 
@@ -148,6 +150,16 @@ namespace HDFSViewer.Tests
             Add("/five.txt", "12345");
 
             Assert.Equal(5, Run<DirectoryEntry>(c => Hdfs.GetHDFSFileStatus("/five.txt", c)).Length);
+        }
+
+        [Fact]
+        public void ClosesTheLocalFileWhenADownloadFails()
+        {
+            // As DoDownloadFile starts it, for a file that is gone once its length is known.
+            MemoryStream local = new MemoryStream();
+            Hdfs.DownloadHDFSFile("/gone.txt", local, 0, 1048576, 10, new OperationLogModel("DownloadFile", "/gone.txt"));
+
+            Assert.True(SpinWait.SpinUntil(() => !local.CanWrite, 5000));
         }
 
         [Fact]

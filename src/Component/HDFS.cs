@@ -144,9 +144,9 @@ namespace HDFSViewer.Component
         /// <summary>
         /// Reads chunk number offset, of length bytes, and starts the next chunk only after this
         /// one has been copied. Chunks are therefore written to fileStream strictly in order, and
-        /// the stream is closed after the last one.
+        /// the stream is closed after the last one, or after one that fails, which fails the log.
         /// </summary>
-        public void DownloadHDFSFile(string remotePath, Stream fileStream, int offset, int length, int total, OperationLogModel log)
+        public void DownloadHDFSFile(string remotePath, Stream fileStream, int offset, int length, long total, OperationLogModel log)
         {
             if (_hdfs != null)
             {
@@ -154,15 +154,16 @@ namespace HDFSViewer.Component
                 // gives 300 >= 250, so it is last and reads 250 - 200 = 50 bytes. When total is an
                 // exact multiple of length, the chunk that reaches total is the last one; an empty
                 // file makes one request of 0 bytes.
-                bool islast = (offset + 1) * length >= total;
-                int len = islast ? total - offset * length : length;
-                _hdfs.OpenFile(remotePath, offset * length, len).ContinueWith(
+                bool islast = (long)(offset + 1) * length >= total;
+                int len = islast ? (int)(total - (long)offset * length) : length;
+                _hdfs.OpenFile(remotePath, (long)offset * length, len).ContinueWith(
                     (m) =>
                         {
                             if (m.Status == TaskStatus.RanToCompletion)
                                 m.Result.Content.CopyToAsync(fileStream).ContinueWith(
                                     (cta) =>
                                         {
+                                            m.Result.Dispose();
                                             if (cta.Status == TaskStatus.RanToCompletion)
                                             {
                                                 double progress = 0;
@@ -179,7 +180,7 @@ namespace HDFSViewer.Component
                                                 {
                                                     // Example: offset 0, length 100, total 250 gives
                                                     // 0.4, shown as "40.00%".
-                                                    progress = (double)((offset + 1) * length) / (double)total;
+                                                    progress = (double)((long)(offset + 1) * length) / (double)total;
                                                     log.ChangeStatusWithDispatcherInvoke(Enum.LogStatus.Loading, (progress * 100).ToString("0.00") + "%");
                                                 }
                                                 // Only the last chunk sets progress to 1, and that
@@ -189,10 +190,17 @@ namespace HDFSViewer.Component
                                                     this.DownloadHDFSFile(remotePath, fileStream, offset + 1, length, total, log);
                                                 }
                                             }
-                                            else throw new Exception(m.Status.ToString());
+                                            else
+                                            {
+                                                fileStream.Close();
+                                                log.ChangeStatusWithDispatcherInvoke(Enum.LogStatus.Failed, cta.Status.ToString());
+                                            }
                                         });
                             else
-                                throw new Exception(m.Status.ToString());
+                            {
+                                fileStream.Close();
+                                log.ChangeStatusWithDispatcherInvoke(Enum.LogStatus.Failed, m.Status.ToString());
+                            }
                         });
             }
         }

@@ -325,11 +325,9 @@ namespace HDFSViewer.ViewModel
 				            });		
 				            
 				            OperationLogModel log = AddLog(LogType.DownloadFile, LogStatus.Loading, "remote path = " + model.QueryPath + " local path = " + sfd.FileName, "Processing...");		
-				            // The file length is cast to int, so the total size passed in is only
-				            // correct for files under 2 GB. File.Create overwrites any existing
-				            // file at the chosen local path, and the download runs in segments of
-				            // DownloadSegmentSize starting at offset 0.
-				            HDFS.GetInstance().DownloadHDFSFile(model.QueryPath, File.Create(sfd.FileName), 0, DownloadSegmentSize,(int)t.Result.Length, log);
+				            // File.Create overwrites any existing file at the chosen local path, and
+				            // the download runs in segments of DownloadSegmentSize starting at offset 0.
+				            HDFS.GetInstance().DownloadHDFSFile(model.QueryPath, File.Create(sfd.FileName), 0, DownloadSegmentSize,t.Result.Length, log);
 				        }
 				        else
 				        {

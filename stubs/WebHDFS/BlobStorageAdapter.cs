@@ -79,7 +79,7 @@ namespace Microsoft.Hadoop.WebHDFS.Adapters
             return blob.Uri.ToString();
         }
 
-        public async Task<HttpResponseMessage> OpenFile(string path, int offset, int length)
+        public async Task<HttpResponseMessage> OpenFile(string path, long offset, int length)
         {
             CloudBlockBlob blob = _container.GetBlockBlobReference(BlobName(path));
             await blob.FetchAttributesAsync();

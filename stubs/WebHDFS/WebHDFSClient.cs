@@ -79,7 +79,7 @@ namespace Microsoft.Hadoop.WebHDFS
             return reply.Headers.Location != null ? reply.Headers.Location.ToString() : remotePath;
         }
 
-        public Task<HttpResponseMessage> OpenFile(string path, int offset, int length)
+        public Task<HttpResponseMessage> OpenFile(string path, long offset, int length)
         {
             if (_adapter != null)
                 return _adapter.OpenFile(path, offset, length);
