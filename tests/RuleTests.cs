@@ -72,6 +72,17 @@ namespace HDFSViewer.Tests
         }
 
         [Fact]
+        public void ChangesTheEncodingBeforeAnyDataIsLoaded()
+        {
+            FileDetailControlVM vm = new FileDetailControlVM(null, new HDFSNodeModel());
+
+            vm.SelectedEncoding = "HEX";
+            Assert.Equal(string.Empty, vm.Content);
+            vm.SelectedEncoding = "UTF8";
+            Assert.Equal(string.Empty, vm.Content);
+        }
+
+        [Fact]
         public void HexContentIsPairsJoinedByDashes()
         {
             Assert.Equal(new byte[] { 0x0A, 0xFF }, ByteUtility.GetBytesFromHexString("0A-FF").ToArray());

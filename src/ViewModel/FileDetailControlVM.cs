@@ -16,7 +16,7 @@ namespace HDFSViewer.ViewModel
     {
         public MainWindowVM MainView { get; set; }
         public HDFSNodeModel Model { get; set; }
-        private byte[] _originalData = null;
+        private byte[] _originalData = new byte[0];
         private string _content = null;
         public string Content { get { return _content; }
             set
@@ -103,6 +103,12 @@ namespace HDFSViewer.ViewModel
                               // Content and the log entry are updated through the dispatcher.
                               App.Current.Dispatcher.Invoke(() =>
                               {
+                                  // A failed or cancelled read shows no content.
+                                  if (c.Status != TaskStatus.RanToCompletion)
+                                  {
+                                      log.ChangeStatus(LogStatus.Failed, c.Status.ToString());
+                                      return;
+                                  }
                                   _originalData = stream.ToArray();
                                   if (_selectedEncoding == "HEX")
                                   {
