@@ -500,6 +500,9 @@ namespace HDFSViewer.ViewModel
                             Application.Current.Dispatcher.Invoke(delegate()
                             {											
                                 model.IsLoaded = true;
+                                // A listing started again before this one ended replaces, not
+                                // repeats, the children.
+                                model.Childs.Clear();
                     
                                 // Nodes are built on the dispatcher thread so the
                                 // ObservableCollection bound to the tree is changed on the UI
@@ -605,7 +608,7 @@ namespace HDFSViewer.ViewModel
                 // Selection decides which file and directory commands are enabled, so their
                 // CanExecute is raised again on every change.
                 RaiseDirectoryFunctionCanExecuteChanged();
-				// Selecting an unloaded directory triggers its listing once; IsLoaded is set only
+				// Selecting an unloaded directory triggers its listing; IsLoaded is set only
 				// after a successful listing, so a failed load is retried on the next selection.
 				if(_selectedHDFSNodeModel != null && _selectedHDFSNodeModel.Type == NodeType.Directory && !_selectedHDFSNodeModel.IsLoaded)
 					GetDirectoryAndFile(_selectedHDFSNodeModel);
