@@ -58,21 +58,21 @@ namespace HDFSViewer.Model
         /// <summary>
         ///     父文件夹
         /// </summary>
-        public HDFSNodeModel Root { get; set; }
+        public HDFSNodeModel Parent { get; set; }
 
         /// <summary>
         ///     子文件夹
         /// </summary>
         public ObservableCollection<HDFSNodeModel> Childs { get; set; }
 
-        public HDFSNodeModel(NodeType type, string name, string queryPath , HDFSNodeModel root) : this()
+        public HDFSNodeModel(NodeType type, string name, string queryPath , HDFSNodeModel parent) : this()
         {
             this.Type = type;
             this.QueryPath = queryPath;
             // JoinPath is the prefix for child paths. The root "/" becomes empty, so appending "/"
             // plus a name gives "/name" rather than "//name".
             this.JoinPath = queryPath == "/" ? string.Empty : queryPath;
-            this.Root = root;
+            this.Parent = parent;
             this.Name = name;
         }
 

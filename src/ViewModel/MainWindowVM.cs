@@ -231,9 +231,8 @@ namespace HDFSViewer.ViewModel
 						{
 							 Application.Current.Dispatcher.Invoke(delegate()
 							{											
-								// The node is removed from its parent's children; the Root member
-								// is used here as the parent node.
-								model.Root.Childs.Remove(model);
+								// The node is removed from its parent's children.
+								model.Parent.Childs.Remove(model);
 								log.ChangeStatus(LogStatus.Success, "OK");
 							});
 						}
@@ -417,7 +416,7 @@ namespace HDFSViewer.ViewModel
             HDFSNodeModel node = SelectedHDFSNodeModel;
             // The dialog opens on the file's parent folder with the file name filled in, and the
             // true flag puts it in append mode.
-            AddFileWindow window = new AddFileWindow(node.Root.QueryPath,node.Name,true);
+            AddFileWindow window = new AddFileWindow(node.Parent.QueryPath,node.Name,true);
             if (window.ShowDialog() == true)
             {
                 AddFileWindowVM vm = window.DataContext as AddFileWindowVM;
