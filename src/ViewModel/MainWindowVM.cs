@@ -591,7 +591,7 @@ namespace HDFSViewer.ViewModel
 		public ObservableCollection<HDFSNodeModel> TreeViewDataContext { get; set; }
         private object _treeViewDataContextLock = new object();
         public ObservableCollection<OperationLogModel> LogContext { get; set; }
-        private object _logContext = new object();
+        private object _logContextLock = new object();
         private object _documentLock = new object();
 		private HDFSNodeModel _selectedHDFSNodeModel = null;		
 		public HDFSNodeModel SelectedHDFSNodeModel 
@@ -656,7 +656,7 @@ namespace HDFSViewer.ViewModel
 			// callbacks without cross-thread exceptions; each collection gets its own lock object,
 			// and the view must already have built ldpMain and lbLog when this constructor runs.
 			BindingOperations.EnableCollectionSynchronization(TreeViewDataContext, _treeViewDataContextLock);
-			BindingOperations.EnableCollectionSynchronization(LogContext, _logContext);
+			BindingOperations.EnableCollectionSynchronization(LogContext, _logContextLock);
 			BindingOperations.EnableCollectionSynchronization(_view.ldpMain.Children, _documentLock);
 
             // Default segment size for chunked downloads, 1048576 bytes. A missing or unparsable
