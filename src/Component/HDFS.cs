@@ -180,7 +180,7 @@ namespace HDFSViewer.Component
                                                 {
                                                     // Example: offset 0, length 100, total 250 gives
                                                     // 0.4, shown as "40.00%".
-                                                    progress = (double)((long)(offset + 1) * length) / (double)total;
+                                                    progress = (double)((long)(offset + 1) * length) / total;
                                                     log.ChangeStatusWithDispatcherInvoke(Enum.LogStatus.Loading, (progress * 100).ToString("0.00") + "%");
                                                 }
                                                 // Only the last chunk sets progress to 1, and that

@@ -353,7 +353,6 @@ namespace HDFSViewer.ViewModel
 			AddFileWindow window = new AddFileWindow(node.QueryPath, null, false);
 			if (window.ShowDialog() == true)
 			{
-				Action<Task<string>> action = null;
                 AddFileWindowVM vm = window.DataContext as AddFileWindowVM;
 				string hdfsPath = vm.DirectoryPath + "/" + vm.Name;
 				OperationLogModel log = AddLog(LogType.AddFile, LogStatus.Loading, "remote path = " + hdfsPath, "Processing...");
@@ -371,9 +370,7 @@ namespace HDFSViewer.ViewModel
 				{
 					// Rewinds the stream so the file holds the content from its first byte.
 					stream.Position = 0;
-					// The callback is assigned inline through the ?? operator; action is always
-					// null at this point, so the delegate is created here every time.
-					if (HDFS.GetInstance().AddHDFSFile(hdfsPath,stream, action ?? (action = delegate(Task<string> t)
+					if (HDFS.GetInstance().AddHDFSFile(hdfsPath,stream, delegate(Task<string> t)
                     {
 				        try
 				        {
@@ -396,7 +393,7 @@ namespace HDFSViewer.ViewModel
 						{
 							log.ChangeStatusWithDispatcherInvoke(LogStatus.Failed, ex.Message);
 						}
-					}))==null)
+					})==null)
 					{
 						log.ChangeStatus(LogStatus.Failed, "Failed");
 					}
@@ -510,24 +507,21 @@ namespace HDFSViewer.ViewModel
                                 switch (SourceType)
                                 {
                                     case SourceType.ApacheHadoop:
-                                        foreach (DirectoryEntry item in t.Result.Directories)
+                                        foreach (DirectoryEntry d in t.Result.Directories)
                                         {
-                                            DirectoryEntry d = item;
                                             HDFSNodeModel node = new HDFSNodeModel(NodeType.Directory, d.PathSuffix, model.JoinPath + "/" + d.PathSuffix, model);
                                             model.Childs.Add(node);
                                         }
 
-                                        foreach (DirectoryEntry item in t.Result.Files)
+                                        foreach (DirectoryEntry f in t.Result.Files)
                                         {
-                                            DirectoryEntry f = item;
                                             HDFSNodeModel node = new HDFSNodeModel(NodeType.File, f.PathSuffix, model.JoinPath + "/" + f.PathSuffix, model);
                                             model.Childs.Add(node);
                                         }
                                         break;
                                     case SourceType.AzureHDInsight: 
-										foreach (DirectoryEntry item in t.Result.Directories)
+										foreach (DirectoryEntry d in t.Result.Directories)
 										{
-											DirectoryEntry d = item;
 											// HDInsight may return a PathSuffix holding a full
 											// relative path, so only the part after the last slash
 											// is kept as the node name. For example, "a/b/c.txt"
@@ -546,9 +540,8 @@ namespace HDFSViewer.ViewModel
 											}
 										}
 
-										foreach (DirectoryEntry item in t.Result.Files)
+										foreach (DirectoryEntry f in t.Result.Files)
 										{
-											DirectoryEntry f = item;
 											if (f.PathSuffix.Contains('/'))
 											{
 												string actuallAddPath = f.PathSuffix.Substring(f.PathSuffix.LastIndexOf("/") + 1);
@@ -719,8 +712,7 @@ namespace HDFSViewer.ViewModel
 
 			if (contentExist == null)
 			{
-				LayoutDocument doc;
-				doc = new LayoutDocument();
+				LayoutDocument doc = new LayoutDocument();
 				doc.ContentId = model.QueryPath;
 				doc.Title = model.Name;
 				doc.Content = new FileDetailControl(this,model);
