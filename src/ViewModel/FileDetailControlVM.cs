@@ -154,12 +154,12 @@ namespace HDFSViewer.ViewModel
         }
         private bool DoCanLoadData()
         {
-            int n1=0, n2=0;
-            if(int.TryParse(this.Offset,out n1)&&int.TryParse(this.Length,out n2))
+            int offset=0, length=0;
+            if(int.TryParse(this.Offset,out offset)&&int.TryParse(this.Length,out length))
             {
                 // Offset 0 is allowed but Length must be at least 1. Empty, non-numeric or
                 // negative text disables loading.
-                return n1 >= 0 && n2 > 0;
+                return offset >= 0 && length > 0;
             }
             return false;
         }

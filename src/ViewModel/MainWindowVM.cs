@@ -529,8 +529,8 @@ namespace HDFSViewer.ViewModel
 											// "/c.txt".
 											if (d.PathSuffix.Contains('/'))
 											{
-												string actuallAddPath = d.PathSuffix.Substring(d.PathSuffix.LastIndexOf("/")+1);
-												HDFSNodeModel node = new HDFSNodeModel(NodeType.Directory, actuallAddPath, model.JoinPath +"/"+ actuallAddPath, model);
+												string name = d.PathSuffix.Substring(d.PathSuffix.LastIndexOf("/")+1);
+												HDFSNodeModel node = new HDFSNodeModel(NodeType.Directory, name, model.JoinPath +"/"+ name, model);
 												model.Childs.Add(node);
 											}
 											else
@@ -544,8 +544,8 @@ namespace HDFSViewer.ViewModel
 										{
 											if (f.PathSuffix.Contains('/'))
 											{
-												string actuallAddPath = f.PathSuffix.Substring(f.PathSuffix.LastIndexOf("/") + 1);
-												HDFSNodeModel node = new HDFSNodeModel(NodeType.File, actuallAddPath, model.JoinPath + "/" + actuallAddPath, model);
+												string name = f.PathSuffix.Substring(f.PathSuffix.LastIndexOf("/") + 1);
+												HDFSNodeModel node = new HDFSNodeModel(NodeType.File, name, model.JoinPath + "/" + name, model);
 												model.Childs.Add(node);
 											}
 											else
