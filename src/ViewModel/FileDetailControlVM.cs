@@ -85,7 +85,7 @@ namespace HDFSViewer.ViewModel
         private void DoLoadData()
         {
             this.Content = null;
-            OperationLogModel log = this.MainView.AddLog(LogType.GetFileContent, LogStatus.Loading, "path = " + this.Model.QueryPath+" Offset = "+this.Offset+" Length = "+Length, "Processing...");
+            OperationLogModel log = this.MainView.AddLog(LogType.GetFileContent, LogStatus.Loading, "path = " + this.Model.QueryPath+" Offset = "+this.Offset+" Length = "+Length, OperationLogModel.Result_Processing);
             // DoCanLoadData enables the command only when both strings parse, so these parses
             // follow that check.
             var task = HDFS.GetInstance().OpenHDFSFile(this.Model.QueryPath, int.Parse(this.Offset), int.Parse(Length), (t) =>
@@ -119,7 +119,7 @@ namespace HDFSViewer.ViewModel
                                       this.Content = EncodingUtility.ConvertEncoding(_selectedEncoding).GetString(_originalData);
                                   }
 
-                                  log.ChangeStatus(LogStatus.Success, "OK");
+                                  log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);
 
                               });
                               
@@ -148,7 +148,7 @@ namespace HDFSViewer.ViewModel
             // is closed here instead.
             if (task == null)
             {
-                log.ChangeStatus(LogStatus.Failed, "Failed");
+                log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
                 return;
             }
         }

@@ -169,7 +169,7 @@ namespace HDFSViewer.ViewModel
                 // user entered; under the root this relies on JoinPath being empty so the result
                 // is "/name".
                 string remotepath = model.JoinPath + "/" + vm.DirectoryName;
-				OperationLogModel log = AddLog(LogType.CreateDirectory, LogStatus.Loading, "remote path = " + remotepath, "Processing...");
+				OperationLogModel log = AddLog(LogType.CreateDirectory, LogStatus.Loading, "remote path = " + remotepath, OperationLogModel.Result_Processing);
 				if (HDFS.GetInstance().CreateHDFSDirectory(remotepath, delegate(Task<bool> t)
 					{
 						try
@@ -182,7 +182,7 @@ namespace HDFSViewer.ViewModel
 										// parent, so the tree stays in step only while the create
 										// succeeds.
 										model.Childs.Add(new HDFSNodeModel(NodeType.Directory, vm.DirectoryName, remotepath, model));
-										log.ChangeStatus(LogStatus.Success, "OK");
+										log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);
 									});
 							}
 							else
@@ -200,7 +200,7 @@ namespace HDFSViewer.ViewModel
 					    }
 					}) == null)
 				{
-					log.ChangeStatus(LogStatus.Failed, "Failed");
+					log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
 				}
 			}
 		}
@@ -222,7 +222,7 @@ namespace HDFSViewer.ViewModel
 			// The same confirmation text is shown for files and directories.
 			if(MessageBox.Show("sure delete directory : " + model.QueryPath+" ?","Query", MessageBoxButton.YesNo)==MessageBoxResult.Yes )
 			{
-				OperationLogModel log = AddLog(LogType.DeleteDirectory, LogStatus.Loading, model.QueryPath, "Processing...");
+				OperationLogModel log = AddLog(LogType.DeleteDirectory, LogStatus.Loading, model.QueryPath, OperationLogModel.Result_Processing);
 				if(HDFS.GetInstance().DeleteHDFSDirectory(model.QueryPath,delegate(Task<bool> t)
                 {
 					try
@@ -233,7 +233,7 @@ namespace HDFSViewer.ViewModel
 							{											
 								// The node is removed from its parent's children.
 								model.Parent.Childs.Remove(model);
-								log.ChangeStatus(LogStatus.Success, "OK");
+								log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);
 							});
 						}
 						else
@@ -248,7 +248,7 @@ namespace HDFSViewer.ViewModel
 					}
 				})==null)
 				{
-					log.ChangeStatus(LogStatus.Failed, "Failed");
+					log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace HDFSViewer.ViewModel
 				HDFSNodeModel model = SelectedHDFSNodeModel;
 				string hdfspath = model.JoinPath +"/"+ofd.SafeFileName;
 				FileInfo info = new FileInfo(ofd.FileName);
-				OperationLogModel log = AddLog(LogType.UploadFile, LogStatus.Loading, "remote path = " + hdfspath + " local path = " + ofd.FileName + " size = " + info.Length, "Processing...");
+				OperationLogModel log = AddLog(LogType.UploadFile, LogStatus.Loading, "remote path = " + hdfspath + " local path = " + ofd.FileName + " size = " + info.Length, OperationLogModel.Result_Processing);
 				if(HDFS.GetInstance().UploadHDFSFile(hdfspath, ofd.FileName, delegate(Task<string> t)
 				{
 				    try
@@ -276,7 +276,7 @@ namespace HDFSViewer.ViewModel
 				            Application.Current.Dispatcher.Invoke(delegate()
 				            {											
 				                model.Childs.Clear();
-				                log.ChangeStatus(LogStatus.Success, "OK");
+				                log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);
 				            });
 				            // Children are cleared on the UI thread, and then the directory is
 				            // listed again so the uploaded file shows up. The refresh is issued
@@ -296,7 +296,7 @@ namespace HDFSViewer.ViewModel
 					}
 				})==null)
 				{
-					log.ChangeStatus(LogStatus.Failed, "Failed");
+					log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
 				}
 			}			
 		}
@@ -310,7 +310,7 @@ namespace HDFSViewer.ViewModel
 			if (sfd.ShowDialog() == true)
 			{
 				HDFSNodeModel model = SelectedHDFSNodeModel;
-				OperationLogModel flog = AddLog(LogType.QueryFileStatus, LogStatus.Loading, "remote path = " + model.QueryPath, "Processing...");
+				OperationLogModel flog = AddLog(LogType.QueryFileStatus, LogStatus.Loading, "remote path = " + model.QueryPath, OperationLogModel.Result_Processing);
 				// The file status is queried first so its length is known before the download
 				// starts; the download log entry is created only after the status succeeds.
 				if(HDFS.GetInstance().GetHDFSFileStatus(model.QueryPath, delegate(Task<DirectoryEntry> t) {		
@@ -320,10 +320,10 @@ namespace HDFSViewer.ViewModel
 				        {
 				            Application.Current.Dispatcher.Invoke(delegate()
 				            {
-				                flog.ChangeStatus(LogStatus.Success, "OK");								
+				                flog.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);								
 				            });		
 				            
-				            OperationLogModel log = AddLog(LogType.DownloadFile, LogStatus.Loading, "remote path = " + model.QueryPath + " local path = " + sfd.FileName, "Processing...");		
+				            OperationLogModel log = AddLog(LogType.DownloadFile, LogStatus.Loading, "remote path = " + model.QueryPath + " local path = " + sfd.FileName, OperationLogModel.Result_Processing);		
 				            // File.Create overwrites any existing file at the chosen local path, and
 				            // the download runs in segments of DownloadSegmentSize starting at offset 0.
 				            HDFS.GetInstance().DownloadHDFSFile(model.QueryPath, File.Create(sfd.FileName), 0, DownloadSegmentSize,t.Result.Length, log);
@@ -339,7 +339,7 @@ namespace HDFSViewer.ViewModel
 					}
 				})==null)
 				{
-					flog.ChangeStatus(LogStatus.Failed, "Failed");
+					flog.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
 				}
 			}
 		}
@@ -355,7 +355,7 @@ namespace HDFSViewer.ViewModel
 			{
                 AddFileWindowVM vm = window.DataContext as AddFileWindowVM;
 				string hdfsPath = vm.DirectoryPath + "/" + vm.Name;
-				OperationLogModel log = AddLog(LogType.AddFile, LogStatus.Loading, "remote path = " + hdfsPath, "Processing...");
+				OperationLogModel log = AddLog(LogType.AddFile, LogStatus.Loading, "remote path = " + hdfsPath, OperationLogModel.Result_Processing);
 				MemoryStream stream = null;
 				// "HEX" content is parsed as a hex string; a null stream from the parser is
 				// reported below as illegal content. Any other choice is treated as an encoding
@@ -379,7 +379,7 @@ namespace HDFSViewer.ViewModel
 				                Application.Current.Dispatcher.Invoke(delegate()
 				                {											
 				                    node.Childs.Clear();
-				                    log.ChangeStatus(LogStatus.Success, "OK");
+				                    log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);
 				                });
 				                GetDirectoryAndFile(node);
 				            }
@@ -395,7 +395,7 @@ namespace HDFSViewer.ViewModel
 						}
 					})==null)
 					{
-						log.ChangeStatus(LogStatus.Failed, "Failed");
+						log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
 					}
 				}
 				else
@@ -418,7 +418,7 @@ namespace HDFSViewer.ViewModel
             {
                 AddFileWindowVM vm = window.DataContext as AddFileWindowVM;
                 string hdfsPath = vm.DirectoryPath + "/" + vm.Name;
-                OperationLogModel log = AddLog(LogType.AppendFile, LogStatus.Loading, "remote path = " + hdfsPath, "Processing...");
+                OperationLogModel log = AddLog(LogType.AppendFile, LogStatus.Loading, "remote path = " + hdfsPath, OperationLogModel.Result_Processing);
                 MemoryStream stream = null;
                 if (vm.SelectedEncoding == "HEX")
                     stream = ByteUtility.GetBytesFromHexString(vm.Content);
@@ -438,7 +438,7 @@ namespace HDFSViewer.ViewModel
                                 {
                                     // Appending does not refresh the tree, because the file node
                                     // already exists.
-                                    log.ChangeStatusWithDispatcherInvoke(LogStatus.Success, "OK");
+                                    log.ChangeStatusWithDispatcherInvoke(LogStatus.Success, OperationLogModel.Result_OK);
                                 }
                                 else
                                 {
@@ -452,7 +452,7 @@ namespace HDFSViewer.ViewModel
                             }
                         }) == null)
                     {
-                        log.ChangeStatus(LogStatus.Failed, "Failed");
+                        log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
                     }
                 }
                 else
@@ -470,7 +470,7 @@ namespace HDFSViewer.ViewModel
 		#region UI Command Common function
         private void GetDirectoryAndFile(HDFSNodeModel model)
         {
-            OperationLogModel log = AddLog(LogType.QueryDirectory, LogStatus.Loading, "path = " + model.QueryPath, "Processing...");
+            OperationLogModel log = AddLog(LogType.QueryDirectory, LogStatus.Loading, "path = " + model.QueryPath, OperationLogModel.Result_Processing);
             {
                 string path = null;
                 switch (SourceType)
@@ -558,7 +558,7 @@ namespace HDFSViewer.ViewModel
                                     default: break;
                                 }
                     
-                                log.ChangeStatus(LogStatus.Success, "OK");								
+                                log.ChangeStatus(LogStatus.Success, OperationLogModel.Result_OK);								
                             });	
                         }
                         else
@@ -573,7 +573,7 @@ namespace HDFSViewer.ViewModel
                     }
                 }) == null)
                 {
-                    log.ChangeStatus(LogStatus.Failed, "Failed");
+                    log.ChangeStatus(LogStatus.Failed, OperationLogModel.Result_Failed);
                 }
             }
         }
